@@ -1,4 +1,5 @@
 using MonitorEnvioSolmeVik.Resource;
+using Quartz;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
