@@ -55,12 +55,11 @@ namespace MonitorEnvioSolmeVik.Resource {
         ///    &quot;Diretorio_Erro&quot;: &quot;&quot;,
         ///    &quot;Diretorio_Extensao&quot;: &quot;*.xml&quot;,
         ///    &quot;Diretorio_Log&quot;: &quot;&quot;,
-        ///    &quot;XmlSoap_url&quot;: &quot;&quot;,
-        ///    &quot;XmlSoap_metodo&quot;: &quot;&quot;,
-        ///    &quot;XmlSoap_Cabecalho&quot;: &quot;&quot;,
-        ///    &quot;XmlSoap_Cabecalho_Chave&quot;: &quot;cnpj&quot;,
-        ///    &quot;XmlSoap_Cabecalho_Chave_NoRetorno&quot;: &quot;true&quot;,
-        ///    &quot;XmlSoap_Cabecalho_ChaveComplement [o restante da cadeia de caracteres foi truncado]&quot;;.
+        ///    &quot;WebService_URL&quot;: &quot;&quot;,
+        ///    &quot;WebService_Metodo&quot;: &quot;&quot;,
+        ///    &quot;WebService_Envelope&quot;: &quot;&quot;
+        ///  }
+        ///].
         /// </summary>
         public static string ConfiguracaoPadrao_JSON {
             get {
