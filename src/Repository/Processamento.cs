@@ -107,7 +107,7 @@ namespace MonitorEnvioSolmeVik.Repository
 
             if (retornoArquivos != null && retornoArquivos.Length > 0)
             {
-                Configuracao.GravacaoLog(null, string.Format(Mensagem.Aplicacao__BuscarArquivo__TotalLocalizado, retornoArquivos.Length, itemRetornoConfiguracao.Diretorio_Entrada, itemRetornoConfiguracao.Diretorio_Extensao),
+                Configuracao.GravacaoLog(null, string.Format(Mensagem.Aplicacao__BuscarArquivo__TotalLocalizado, itemRetornoConfiguracao.Diretorio_Entrada, retornoArquivos.Length, itemRetornoConfiguracao.Diretorio_Extensao),
                     null, null, guidProcesso);
 
                 ConsumoWebService consumoWebService = new ConsumoWebService();
