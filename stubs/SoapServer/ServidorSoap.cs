@@ -29,25 +29,18 @@ namespace SoapServer
             }
 
             int status = 200;
-            string resposta = "";
-            if (contexto.Request.HttpMethod != "POST")
+            string resposta;
+            try
             {
-                status = 405;
+                var envelope = new XmlDocument();
+                envelope.LoadXml(corpo);
+                var conteudo = envelope.SelectSingleNode("/*[local-name()='Envelope']/*[local-name()='Body']/*[1]");
+                resposta = MontarResposta(ValidarDocumento(conteudo != null ? conteudo.InnerText : ""));
             }
-            else
+            catch (XmlException ex)
             {
-                try
-                {
-                    var envelope = new XmlDocument();
-                    envelope.LoadXml(corpo);
-                    var conteudo = envelope.SelectSingleNode("/*[local-name()='Envelope']/*[local-name()='Body']/*[1]");
-                    resposta = MontarResposta(ValidarDocumento(conteudo != null ? conteudo.InnerText : ""));
-                }
-                catch (XmlException ex)
-                {
-                    status = 500;
-                    resposta = ex.Message;
-                }
+                status = 500;
+                resposta = ex.Message;
             }
 
             Console.WriteLine("{0:HH:mm:ss} {1} {2} SOAPAction: {3} | {4} bytes | HTTP {5}", DateTime.Now, contexto.Request.HttpMethod, contexto.Request.Url.AbsolutePath, contexto.Request.Headers["SOAPAction"], corpo.Length, status);
