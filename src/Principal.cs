@@ -66,7 +66,7 @@ namespace MonitorEnvioSolmeVik
 
         /// <summary>
         /// Turns off events before each Dispose so no new Created handler starts while the list is
-        /// being torn down.
+        /// being torn down, then shuts the scheduler down once a running send has ended.
         /// </summary>
         protected override void OnStop()
         {
@@ -82,6 +82,9 @@ namespace MonitorEnvioSolmeVik
                     // Clearing the list means a later stop finds nothing left to dispose.
                     listFileSystemWatcher.Clear();
                 }
+
+                // The next start gets a new scheduler from the factory and schedules the job again.
+                new Quartz.Impl.StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult().Shutdown(true).GetAwaiter().GetResult();
             }
             catch (Exception ex)
             {

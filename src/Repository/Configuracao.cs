@@ -32,12 +32,11 @@ namespace MonitorEnvioSolmeVik.Repository
                     string arquivoConfiguracaoFisico = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Configuracao.json");
                     if (!File.Exists(arquivoConfiguracaoFisico))
                     {
-                        // The default is written as UTF-8 bytes. The read below uses
-                        // Encoding.Default instead.
+                        // The default is written as UTF-8 bytes, and read below as UTF-8.
                         File.WriteAllBytes(arquivoConfiguracaoFisico, Encoding.UTF8.GetBytes(Arquivos.ConfiguracaoPadrao_JSON));
                     }
 
-                    var jsonConfiguracao = Encoding.Default.GetString(File.ReadAllBytes(arquivoConfiguracaoFisico));
+                    var jsonConfiguracao = Encoding.UTF8.GetString(File.ReadAllBytes(arquivoConfiguracaoFisico));
                     if (!string.IsNullOrWhiteSpace(jsonConfiguracao))
                     {
                         // Can return null for JSON such as "null"; the null check below covers

@@ -36,10 +36,14 @@ namespace MonitorEnvioSolmeVik.Repository
                     InsertSoapEnvelopeIntoWebRequest(soapEnvelopeXml, webRequest);
 
                     // The begin call followed by a blocking wait behaves like a synchronous call.
-                    // The thread waits until a response arrives or the request fails.
+                    // Timeout does not apply to the begin call, so the wait is bounded by it and
+                    // the request is aborted when it runs out; EndGetResponse then throws.
                     var asyncResult = webRequest.BeginGetResponse(null, null);
 
-                    asyncResult.AsyncWaitHandle.WaitOne();
+                    if (!asyncResult.AsyncWaitHandle.WaitOne(webRequest.Timeout))
+                    {
+                        webRequest.Abort();
+                    }
 
                     // A non-2xx reply, including a SOAP fault sent with HTTP 500, is thrown here
                     // as a WebException and ends up in the catch block.

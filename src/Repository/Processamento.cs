@@ -197,9 +197,8 @@ namespace MonitorEnvioSolmeVik.Repository
                                 else
                                 {
                                     // This branch is also reached when the reply object is null,
-                                    // in which case reading SOAP_Result throws and the outer catch
-                                    // logs it instead.
-                                    Configuracao.GravacaoLog(string.Format(Mensagem.Aplicacao__BuscarArquivo__Arquivo, itemCaminhoArquivo), string.Format(Mensagem.ConsumoWebService__EnviarEnvelopeSoap__FalhaSOAP, itemRetornoConfiguracao.WebService_URL, itemRetornoConfiguracao.WebService_Metodo, retornoWebService.SOAP_Result), itemRetornoConfiguracao.Diretorio_Log, "Falha", guidProcesso);
+                                    // which is logged with an empty reply.
+                                    Configuracao.GravacaoLog(string.Format(Mensagem.Aplicacao__BuscarArquivo__Arquivo, itemCaminhoArquivo), string.Format(Mensagem.ConsumoWebService__EnviarEnvelopeSoap__FalhaSOAP, itemRetornoConfiguracao.WebService_URL, itemRetornoConfiguracao.WebService_Metodo, retornoWebService?.SOAP_Result), itemRetornoConfiguracao.Diretorio_Log, "Falha", guidProcesso);
 
                                     ManipularArquivo(itemRetornoConfiguracao, false, guidProcesso, itemCaminhoArquivo);
                                 }
@@ -276,8 +275,8 @@ namespace MonitorEnvioSolmeVik.Repository
             {
                 if (itemRetornoConfiguracao != null && !string.IsNullOrWhiteSpace(caminhoArquivo))
                 {
-                    // The folder name is year, day, then month: 5 March 2024 gives "20240503".
-                    string dataPasta = DateTime.Now.ToString("yyyyddMM");
+                    // The folder name is year, month, then day: 5 March 2024 gives "20240305".
+                    string dataPasta = DateTime.Now.ToString("yyyyMMdd");
 
                     FileInfo informacaoArquivo = new FileInfo(caminhoArquivo);
                     // A file locked at this point is neither deleted nor moved and stays in the
@@ -288,21 +287,21 @@ namespace MonitorEnvioSolmeVik.Repository
                         {
                             try
                             {
-                                // A failed delete is silently ignored, so an accepted file can be
-                                // sent again on the next run.
+                                // A failed delete is passed on to the catch below, which logs it;
+                                // the accepted file stays and is sent again on the next run.
                                 File.Delete(caminhoArquivo);
                             }
                             catch
                             {
+                                throw;
                             }
                         }
                         else
                         {
                             // Only rejected files last written more than a day ago are moved;
                             // newer ones stay in the input folder and are retried on each run
-                            // until then. The UTC write time is compared with local time, so the
-                            // cut-off shifts by the machine's UTC offset.
-                            if (informacaoArquivo.LastWriteTimeUtc <= DateTime.Now.AddDays(-1))
+                            // until then.
+                            if (informacaoArquivo.LastWriteTimeUtc <= DateTime.UtcNow.AddDays(-1))
                             {
                                 //Criar a pasta
                                 if (!Directory.Exists(Path.Combine(itemRetornoConfiguracao.Diretorio_Erro, dataPasta)))

@@ -90,13 +90,9 @@ namespace MonitorEnvioSolmeVik.Tests
             OnStart(null);
         }
 
-        /// <summary>
-        /// Also shuts the shared Quartz scheduler down, so the next start schedules its job anew.
-        /// </summary>
         public void Parar()
         {
             OnStop();
-            new Quartz.Impl.StdSchedulerFactory().GetScheduler().GetAwaiter().GetResult().Shutdown(true).GetAwaiter().GetResult();
         }
     }
 

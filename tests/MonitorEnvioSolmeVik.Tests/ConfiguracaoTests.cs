@@ -24,7 +24,7 @@ namespace MonitorEnvioSolmeVik.Tests
         public void PastaInformadaNoArquivoEUsadaECriada()
         {
             Ambiente.Limpar();
-            var entrada = Path.Combine(Ambiente.Base, "Log", "OutraEntrada");
+            var entrada = Path.Combine(Ambiente.Base, "Log", "OutraEntradaAção");
             File.WriteAllText(Path.Combine(Ambiente.Base, "Configuracao.json"), "[{\"Diretorio_Entrada\": \"" + entrada.Replace("\\", "\\\\") + "\", \"Diretorio_Extensao\": \"*.xml\"}]");
 
             var item = Assert.Single(Repository.Configuracao.ConfiguracaoJSON());

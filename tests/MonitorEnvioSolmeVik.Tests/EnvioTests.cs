@@ -86,7 +86,7 @@ namespace MonitorEnvioSolmeVik.Tests
 
             Assert.Contains("- Arquivo: " + recente, Ambiente.LerLogs("Log/Falha"));
             Assert.True(File.Exists(recente));
-            Assert.True(File.Exists(Path.Combine(configuracao.Diretorio_Erro, DateTime.Now.ToString("yyyyddMM"), "antigo.xml")));
+            Assert.True(File.Exists(Path.Combine(configuracao.Diretorio_Erro, DateTime.Now.ToString("yyyyMMdd"), "antigo.xml")));
             Assert.False(File.Exists(antigo));
         }
 
