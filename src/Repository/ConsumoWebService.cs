@@ -19,9 +19,8 @@ namespace MonitorEnvioSolmeVik.Repository
         {
             var retornoMetodo = new Domain.Obj_RetornoSOAP();
 
-            string webService_URI = url;
             string webService_Method = !string.IsNullOrWhiteSpace(metodo) ? metodo : "";
-            if (!string.IsNullOrWhiteSpace(webService_URI) &&
+            if (!string.IsNullOrWhiteSpace(url) &&
                 !string.IsNullOrWhiteSpace(xml))
             {
                 try
@@ -31,7 +30,7 @@ namespace MonitorEnvioSolmeVik.Repository
                     IgnoreBadCertificates();
 
                     var soapEnvelopeXml = CreateSoapEnvelope(xml);
-                    var webRequest = CreateWebRequest(webService_URI, webService_Method);
+                    var webRequest = CreateWebRequest(url, webService_Method);
 
                     InsertSoapEnvelopeIntoWebRequest(soapEnvelopeXml, webRequest);
 
