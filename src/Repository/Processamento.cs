@@ -285,16 +285,9 @@ namespace MonitorEnvioSolmeVik.Repository
                     {
                         if (processoSucesso)
                         {
-                            try
-                            {
-                                // A failed delete is passed on to the catch below, which logs it;
-                                // the accepted file stays and is sent again on the next run.
-                                File.Delete(caminhoArquivo);
-                            }
-                            catch
-                            {
-                                throw;
-                            }
+                            // A failed delete is logged by the catch below; the accepted file
+                            // stays and is sent again on the next run.
+                            File.Delete(caminhoArquivo);
                         }
                         else
                         {
